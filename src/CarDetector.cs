@@ -21,6 +21,7 @@ public class CarDetector : MonoBehaviour
                 // Slows this car to the lowest speed Enemy can roll when another enemy enters the
                 // detector.
                 car.speed = 5;
+                car.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -car.speed);
             }
         }
     }

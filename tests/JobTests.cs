@@ -96,6 +96,20 @@ public class JobTests
     }
 
     [Fact]
+    public void EnemySlowsBehindAnotherAfterItsFirstTrigger()
+    {
+        var game = Game();
+        game.Step("bump");
+        var enemy = game.enemies[0];
+        Assert.NotEqual(5f, enemy.speed);
+        game.Step("bump");
+        var y = enemy.transform.position.y;
+        game.Step("");
+        Assert.Equal(5f, enemy.speed);
+        Assert.Equal(y - 5 * Time.deltaTime, enemy.transform.position.y, 4);
+    }
+
+    [Fact]
     public void EnemiesLeavingThePlayAreaAreDestroyed()
     {
         var game = Game();
