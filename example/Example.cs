@@ -137,7 +137,7 @@ public class Example
         var cars = enemies.Select(e => !e ? "gone" : $"{e.speed:F1} colorCar {e.colorCar}"
             + $" SelectedCar {e.GetComponent<Animator>().GetInteger("SelectedCar")}"
             + (e.GetComponent<Animator>().enabled ? " wrecked" : ""));
-        return $"x {car.transform.position.x:F2} score {control.score} gameOver {control.gameOver}"
+        return $"x {car.transform.position.x:F2} score {control.score} highScore {LocalSave.instance.highScore} gameOver {control.gameOver}"
             + $" keys {string.Join(" ", keys.Select(k => k.image.sprite))} enemies {string.Join(", ", cars)}"
             + $" leaderboard {menu.leaderboard.activeSelf} error {errorPanel.gameObject.activeSelf} backdrop {errorPanel.backPanel.activeSelf}";
     }

@@ -43,7 +43,7 @@ public static class Engine
     }
 
     static List<Behaviour> Running() =>
-        live.OfType<Behaviour>().Where(b => !b.destroyed && b.enabled && b.gameObject.activeSelf).ToList();
+        live.OfType<Behaviour>().Where(b => b.enabled && b.gameObject.activeSelf).ToList();
 }
 
 public class Object
