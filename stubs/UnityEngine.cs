@@ -150,15 +150,14 @@ public class Transform : Component
         position = new Vector3(position.x + x, position.y + y, position.z + z);
 }
 
-public enum ForceMode2D { Force, Impulse }
+public enum ForceMode2D { Impulse }
 
 public class Rigidbody2D : Component
 {
     public Vector2 velocity;
 
-    // Mass is 1: an impulse adds to the velocity at once, a force over one frame.
-    public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
-        velocity += mode == ForceMode2D.Impulse ? force : force * Time.deltaTime;
+    // Mass is 1: an impulse, the only mode the scripts use, adds to the velocity at once.
+    public void AddForce(Vector2 force, ForceMode2D mode) => velocity += force;
 }
 
 public class Sprite : Object
