@@ -14,8 +14,6 @@ public class DisplayQuestions : MonoBehaviour
 
     List<int> answerKey = new List<int>();
 
-    public DisplayQuestions() { }
-
     //Generates the answer keys and assigns the emojis to them.
     public int GenerateKeyboard(int index)
     {
