@@ -18,15 +18,10 @@ public class DisplayQuestions : MonoBehaviour
     public int GenerateKeyboard(int index)
     {
         answerKey.Clear();
-        string numberAsString = aList.questions[index].Substring(0, 1);
-        string numberAsString2 = aList.questions[index].Substring(1, 1);
-        string numberAsString3 = aList.questions[index].Substring(2, 1);
-        string numberAsString4 = aList.questions[index].Substring(3, 1);
-
-        int.TryParse(numberAsString, out int valueAsInt);
-        int.TryParse(numberAsString2, out int valueAsInt2);
-        int.TryParse(numberAsString3, out int valueAsInt3);
-        int.TryParse(numberAsString4, out int valueAsInt4);
+        int.TryParse(aList.questions[index].Substring(0, 1), out int valueAsInt);
+        int.TryParse(aList.questions[index].Substring(1, 1), out int valueAsInt2);
+        int.TryParse(aList.questions[index].Substring(2, 1), out int valueAsInt3);
+        int.TryParse(aList.questions[index].Substring(3, 1), out int valueAsInt4);
 
         answerKey.Add(valueAsInt);
         answerKey.Add(valueAsInt2);
