@@ -65,10 +65,8 @@ public class DisplayQuestions : MonoBehaviour
         }
     }
 
-    Sprite PickRandomEmoji(int answer, int count)
+    Sprite PickRandomEmoji(int key, int count)
     {
-        int rand = Random.Range(0, count);
-        Sprite emoji = emojiList.images[answerKey[answer]].emoji[rand];
-        return emoji;
+        return emojiList.images[answerKey[key]].emoji[Random.Range(0, count)];
     }
 }
