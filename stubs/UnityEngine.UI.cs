@@ -22,10 +22,7 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.UI
 {
-    public class Text : Behaviour
-    {
-        public string text;
-    }
+    public class Text : Behaviour { }
 
     public class Image : Behaviour
     {
